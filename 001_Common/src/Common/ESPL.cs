@@ -471,7 +471,9 @@ namespace Common
                     }
                     byte[] input = allBytes.ToArray();
                     int xlength = input.Length;
-                    byte[] compressed = new byte[xlength];
+                    // Rows that do not shrink cost one header byte per 128 literal bytes, plus the
+                    // terminator.
+                    byte[] compressed = new byte[xlength + (xlength / 128) + 4];
                     this.CompressB2M(input, compressed, ref xlength);
                     // Appends the terminator byte that DeCompressB2M stops at without decoding,
                     // and counts it in ColorDataSize.
@@ -929,6 +931,7 @@ namespace Common
                 ColorHead = new byte[9]
             };
             item.DataList.Add(colorLine);
+            this.Source.Add(item);
             foreach (KeyValuePair<string, byte> pair in this.DefaultColorOrder)
             {
                 string key = pair.Key;
