@@ -16,7 +16,7 @@ namespace MelvaVio.Common
         /// <returns></returns>
         public static bool IsInt(string sInput)
         {
-            return IsMatch(sInput, @"^[+-]?\d+$");
+            return !string.IsNullOrEmpty(sInput) && Regex.IsMatch(sInput, @"^[+-]?\d+$");
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace MelvaVio.Common
         /// <returns></returns>
         public static bool IsDouble(string sInput)
         {
-            return IsMatch(sInput, @"^[+-]?\d+(\.\d+)?$");
+            return !string.IsNullOrEmpty(sInput) && Regex.IsMatch(sInput, @"^[+-]?\d+(\.\d+)?$");
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace MelvaVio.Common
         /// <returns></returns>
         public static bool IsEmail(string sInput)
         {
-            return IsMatch(sInput, @"^[\w.+-]+@[\w-]+(\.[\w-]+)+$");
+            return !string.IsNullOrEmpty(sInput) && Regex.IsMatch(sInput, @"^[\w.+-]+@[\w-]+(\.[\w-]+)+$");
         }
 
         /// <summary>
@@ -69,12 +69,7 @@ namespace MelvaVio.Common
         /// <returns></returns>
         public static bool IsTxtFileName(string sInput)
         {
-            return IsMatch(sInput, @"^[^\\/:*?""<>|]+\.[tT][xX][tT]$");
-        }
-
-        private static bool IsMatch(string sInput, string strPattern)
-        {
-            return !string.IsNullOrEmpty(sInput) && Regex.IsMatch(sInput, strPattern);
+            return !string.IsNullOrEmpty(sInput) && Regex.IsMatch(sInput, @"^[^\\/:*?""<>|]+\.[tT][xX][tT]$");
         }
     }
 }
