@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Text.RegularExpressions;
 using System.Threading;
 using Log;
 using Xunit;
@@ -124,20 +123,25 @@ namespace Tests
                 Log.Log.WriteLogByUser("w" + i);
             }
 
-            LogMessage[] window = Log.Log.ReadLogBy10();
-            Assert.Equal(Enumerable.Range(10, 50).Select(i => "w" + i), window.Where(m => Regex.IsMatch(m.strMessage, @"^w\d+$")).Select(m => m.strMessage));
-            Assert.Equal(MessageType.UserMessage, window.Last().mt);
+            Assert.Equal(Enumerable.Range(10, 50).Select(i => "w" + i), Log.Log.ReadLogBy10().Select(m => m.strMessage));
         }
 
         [Fact]
         public void FormulaMessagesJoinTheWindowOnceWritten()
         {
+            for (int i = 0; i < 50; i++)
+            {
+                Log.Log.WriteLogByUser("before formula");
+            }
             string text = "formula " + Guid.NewGuid();
             Log.Log.WriteLogByFormula(text);
             Assert.DoesNotContain(Log.Log.ReadLogBy10(), m => m.strMessage == text);
 
             writer.WaitForPage(text);
-            Assert.Contains(Log.Log.ReadLogBy10(), m => m.strMessage == text && m.mt == MessageType.FormulaMessage);
+            LogMessage[] window = Log.Log.ReadLogBy10();
+            Assert.Equal(50, window.Length);
+            Assert.Equal(MessageType.FormulaMessage, window.Last().mt);
+            Assert.Equal(text, window.Last().strMessage);
         }
 
         [Fact]

@@ -368,6 +368,11 @@ namespace Log
                         {
                             lock (objScribeLocker)
                             {
+                                // The on-screen list keeps its 50 most recent messages here too.
+                                if (myLogQueueBy10.Count >= 50)
+                                {
+                                    myLogQueueBy10.Dequeue();
+                                }
                                 myLogQueueBy10.Enqueue(lmsg);
 
                             }
