@@ -23,12 +23,14 @@ namespace Tests
             Assert.True(IrCommon.WriteInteger("Baud", 9600, file, "Serial"));
             Assert.True(IrCommon.WriteDouble("Gap", 2.5, file, "Serial"));
             Assert.True(IrCommon.WriteBoolean("Enabled", true, file, "Head"));
+            Assert.True(IrCommon.WriteString("Name", "打印机", file, "Head"));
 
             Assert.Equal("COM3", IrCommon.ReadString("Port", "none", file));
+            Assert.Equal("打印机", IrCommon.ReadString("Name", "none", file, "Head"));
             Assert.Equal(9600, IrCommon.ReadInt("Baud", 0, file, "Serial"));
             Assert.Equal(2.5, IrCommon.ReadDouble("Gap", 0, file, "Serial"));
             Assert.True(IrCommon.ReadBoolean("Enabled", false, file, "Head"));
-            Assert.Equal("; device\r\n[Main]\r\nPort=COM3\r\n\r\n[Serial]\r\nBaud=9600\r\nGap=2.5\r\n[Head]\r\nEnabled=True\r\n",
+            Assert.Equal("; device\r\n[Main]\r\nPort=COM3\r\n\r\n[Serial]\r\nBaud=9600\r\nGap=2.5\r\n[Head]\r\nEnabled=True\r\nName=打印机\r\n",
                 File.ReadAllText(file));
         }
 
