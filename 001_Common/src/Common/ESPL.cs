@@ -746,7 +746,7 @@ namespace Common
                         if (k > 0)
                         {
                             int newEnd = riseList[k - 1].endi - riseOffset;
-                            if (newEnd > riseList[k].WhiteNozzleCount)
+                            if (newEnd >= riseList[k].WhiteNozzleCount)
                             {
                                 Log.WriteLogByRemind("delete too much white line..");
                             }
@@ -911,16 +911,16 @@ namespace Common
         }
 
         /// <summary>
-        /// Opens the four fixed input paths, then rebuilds Source as a single pass holding one
+        /// Opens and closes the four fixed input paths, then rebuilds Source as one pass with one
         /// empty block. It writes the current colour lists to the output file names relative to the
         /// working directory.
         /// </summary>
         public void ReadTiffToBytes()
         {
-            Tiff.Open(@"C:\k1.tiff", "r");
-            Tiff.Open(@"C:\c1.tiff", "r");
-            Tiff.Open(@"C:\m1.tiff", "r");
-            Tiff.Open(@"C:\y1.tiff", "r");
+            Tiff.Open(@"C:\k1.tiff", "r")?.Close();
+            Tiff.Open(@"C:\c1.tiff", "r")?.Close();
+            Tiff.Open(@"C:\m1.tiff", "r")?.Close();
+            Tiff.Open(@"C:\y1.tiff", "r")?.Close();
             this.Source = new List<PrnDataLine>();
             PrnDataLine item = new PrnDataLine {
                 Advance = new byte[9]

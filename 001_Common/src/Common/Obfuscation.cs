@@ -10,9 +10,10 @@ namespace Common
         [global::System.Reflection.Obfuscation(Exclude = false)]
         public static bool SerialOperate(object obj, string strSerialPath)
         {
+            System.IO.Stream mStream = null;
             try
             {
-                System.IO.Stream mStream = new System.IO.FileStream(strSerialPath,
+                mStream = new System.IO.FileStream(strSerialPath,
                                             System.IO.FileMode.Create);
 
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter mFormatter =
@@ -26,7 +27,10 @@ namespace Common
             }
             catch
             {
-               
+                if (mStream != null)
+                {
+                    mStream.Close();
+                }
                 return false;
             }
         }
