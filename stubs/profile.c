@@ -160,7 +160,7 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
  * the section at the end of the file. A NULL value removes the key. Returns
  * nonzero when the file was written.
  */
-long WritePrivateProfileString(const char *section, const char *key, const char *value, const char *path)
+int WritePrivateProfileString(const char *section, const char *key, const char *value, const char *path)
 {
     size_t length = 0;
     char *text = read_file(path, &length);

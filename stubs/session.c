@@ -1,11 +1,11 @@
 /*
  * Plain stand-in, for Linux under Mono, for the Windows session calls that
- * MelvaVio's IrSystemFunction makes: kernel32.dll GetCurrentProcess, advapi32.dll
- * OpenProcessToken, LookupPrivilegeValue and AdjustTokenPrivileges, and user32.dll
- * ExitWindowsEx and SendMessage. Built as libsession.so; stubs/MelvaVio.dll.config
- * maps those libraries to it. The token calls succeed; ExitWindowsEx and
- * SendMessage report what they were given on standard error and end, reboot or
- * switch off nothing.
+ * MelvaVio's IrSystemFunction makes: kernel32.dll GetCurrentProcess and
+ * CloseHandle, advapi32.dll OpenProcessToken, LookupPrivilegeValue and
+ * AdjustTokenPrivileges, and user32.dll ExitWindowsEx and SendMessage. Built as
+ * libsession.so; stubs/MelvaVio.dll.config maps those libraries to it. The
+ * token and handle calls succeed; ExitWindowsEx and SendMessage report what they
+ * were given on standard error and end, reboot or switch off nothing.
  */
 #include <stdio.h>
 #include <stdint.h>
@@ -13,6 +13,12 @@
 void *GetCurrentProcess(void)
 {
     return (void *)(intptr_t)-1;
+}
+
+int CloseHandle(void *handle)
+{
+    (void)handle;
+    return 1;
 }
 
 int OpenProcessToken(void *process, int access, void **token)

@@ -162,6 +162,11 @@ namespace Tests
                 }
             }
             Assert.Null(IrCommon.RunApp(program + "-missing"));
+
+            // Forced mode ends every process of the name, not only the first.
+            Process[] pair = { Process.Start(program, "60"), Process.Start(program, "60") };
+            IrCommon.KillApp("irtestsleep", true);
+            Assert.All(pair, p => Assert.True(p.WaitForExit(5000)));
         }
 
         #endregion

@@ -46,6 +46,7 @@ namespace Tests
             Assert.Equal("壹仟贰佰叁拾肆元伍角", IrCommon.StringToMoney("1234.5"));
             Assert.Equal("壹拾元零伍分", IrCommon.StringToMoney("10.05"));
             Assert.Equal("壹亿零壹元整", IrCommon.StringToMoney("100000001"));
+            Assert.Equal("壹亿零壹拾万元整", IrCommon.StringToMoney("100100000"));
             Assert.Equal("壹拾贰元整", IrCommon.StringToMoney("-12"));
             Assert.Equal("零元整", IrCommon.StringToMoney("0"));
             Assert.Equal("溢出", IrCommon.StringToMoney("1000000000000000"));

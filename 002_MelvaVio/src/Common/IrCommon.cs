@@ -426,14 +426,14 @@ namespace MelvaVio.Common
                         {
                             if (p.HasExited == false)
                             {
-                                // Forced mode kills the first running match and returns, leaving
-                                // any other matches alive.
+                                // Forced mode kills every running match, whatever its window
+                                // title.
                                 if (isCompel)
                                 {
 
                                     p.Kill();
                                     WriteInfo(string.Format("结束进程:{0}.exe  标题:{1}。  结束成功", appname, p.MainWindowTitle));
-                                    return;
+                                    continue;
                                 }
                             }
                             // In non-forced mode, processes whose window title contains either of
@@ -827,6 +827,7 @@ namespace MelvaVio.Common
                 int width = Convert.ToInt32(screenshot.Width * percent);
                 int height = Convert.ToInt32(screenshot.Height * percent);
                 Image imgReduced = screenshot.GetThumbnailImage(width, height, i, IntPtr.Zero);
+                screenshot.Dispose();
                 return imgReduced;
             }
             catch (Exception ex)
@@ -844,9 +845,10 @@ namespace MelvaVio.Common
         /// <returns>图像保存成功与否</returns>
         public static bool GetReducedImage(double percent, string targetFilePath)
         {
+            System.Drawing.Image img = null;
             try
             {
-                var img = GetReducedImage(percent);
+                img = GetReducedImage(percent);
                 if (img == null)
                     return false;
 
@@ -879,6 +881,10 @@ namespace MelvaVio.Common
             catch (Exception ex)
             {
                 IrCommon.WriteError("IrCommon.GetReducedImage生成缩略图失败:" + ex.Message);
+                if (img != null)
+                {
+                    img.Dispose();
+                }
                 return false;
             }
 

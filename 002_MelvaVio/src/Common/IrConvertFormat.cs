@@ -178,6 +178,7 @@ namespace MelvaVio.Common
                     else if (len >= 11)
                     {
                         str2 = "";
+                        readout_1 = readOut.Substring(j, 1);
                         zeroi++;
                     }
                     else

@@ -65,7 +65,7 @@ namespace MelvaVio.Common
             try
             {
                 BitmapImage bi = null;
-                WebClient wc = new WebClient();
+                using (WebClient wc = new WebClient())
                 using (MemoryStream strm = new MemoryStream(wc.DownloadData(strFilePath)))
                 {
                     bi = new BitmapImage();
@@ -124,9 +124,9 @@ namespace MelvaVio.Common
                 if (imgSource != null && imgSource.Length > 0)
                 {
                     imgSource.Position = 0;
-                    // Disposing the BinaryReader also closes the image's StreamSource, so a second
-                    // call on the same image cannot read it again.
-                    using (BinaryReader br = new BinaryReader(imgSource))
+                    // The BinaryReader leaves the image's StreamSource open, so the image can be
+                    // read again.
+                    using (BinaryReader br = new BinaryReader(imgSource, System.Text.Encoding.UTF8, true))
                     {
                         byteArray = br.ReadBytes((int)imgSource.Length);
                     }
@@ -283,19 +283,18 @@ namespace MelvaVio.Common
                 {
                     transY = 0;
                 }
-                // Width and height are clamped against the full image size, not against the space
-                // left after x and y.
-                if (transW > p.PixelWidth - 1)
+                // Width and height are clamped to the space left after x and y.
+                if (transW > p.PixelWidth - transX)
                 {
-                    transW = p.PixelWidth - 1;
+                    transW = p.PixelWidth - transX;
                 }
                 else if (transW < 0)
                 {
                     transW = 0;
                 }
-                if (transH > p.PixelHeight - 1)
+                if (transH > p.PixelHeight - transY)
                 {
-                    transH = p.PixelHeight - 1;
+                    transH = p.PixelHeight - transY;
                 }
                 else if (transH < 0)
                 {

@@ -29,6 +29,8 @@ namespace MelvaVio.Common
                         value = baseboard["SerialNumber"].ToString();
                     }
                 }
+                managerObjectCollection.Dispose();
+                managerClass.Dispose();
             }
             catch (Exception ex)
             {
@@ -54,6 +56,8 @@ namespace MelvaVio.Common
                         value = bios["SerialNumber"].ToString();
                     }
                 }
+                managerObjectCollection.Dispose();
+                managerClass.Dispose();
             }
             catch (Exception ex)
             {
@@ -78,6 +82,8 @@ namespace MelvaVio.Common
                     // from an earlier processor, or "", is returned.
                     value = cpu.Properties["ProcessorId"].Value.ToString();
                 }
+                managerObjectCollection.Dispose();
+                managerClass.Dispose();
             }
             catch (Exception ex)
             {
@@ -97,9 +103,11 @@ namespace MelvaVio.Common
                 ManagementObjectCollection managerObjectCollection = managerClass.GetInstances();
                 foreach (ManagementObject mo in managerObjectCollection)
                 {
-                    // Returns the Model of the last drive enumerated, not a serial number.
-                    value = (string)mo.Properties["Model"].Value;
+                    // Returns the serial number of the last drive enumerated.
+                    value = (string)mo.Properties["SerialNumber"].Value;
                 }
+                managerObjectCollection.Dispose();
+                managerClass.Dispose();
             }
             catch (Exception ex)
             {
@@ -122,6 +130,8 @@ namespace MelvaVio.Common
                     // A null UserName throws and is logged, and "" is returned.
                     value = mo["UserName"].ToString();
                 }
+                managerObjectCollection.Dispose();
+                managerClass.Dispose();
             }
             catch (Exception ex)
             {
@@ -141,6 +151,8 @@ namespace MelvaVio.Common
                 {
                     value = mo["SystemType"].ToString();
                 }
+                managerObjectCollection.Dispose();
+                managerClass.Dispose();
             }
             catch (Exception ex)
             {
@@ -179,6 +191,8 @@ namespace MelvaVio.Common
                     // Returned in bytes, as a decimal string.
                     value = mo["TotalPhysicalMemory"].ToString();
                 }
+                managerObjectCollection.Dispose();
+                managerClass.Dispose();
             }
             catch (Exception ex)
             {
@@ -220,6 +234,8 @@ namespace MelvaVio.Common
                         }
                     }
                 }
+                managerObjectCollection.Dispose();
+                managerClass.Dispose();
             }
             catch (Exception ex)
             {
@@ -276,6 +292,8 @@ namespace MelvaVio.Common
                         }
                     }
                 }
+                managerObjectCollection.Dispose();
+                managerClass.Dispose();
             }
             catch (Exception ex)
             {

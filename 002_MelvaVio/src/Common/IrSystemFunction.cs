@@ -62,6 +62,9 @@ namespace MelvaVio.Common
         [DllImport("kernel32.dll", ExactSpelling = true)]
         internal static extern IntPtr GetCurrentProcess();
 
+        [DllImport("kernel32.dll", ExactSpelling = true, SetLastError = true)]
+        internal static extern bool CloseHandle(IntPtr handle);
+
         [DllImport("advapi32.dll", ExactSpelling = true, SetLastError = true)]
         internal static extern bool OpenProcessToken(
             IntPtr h,
@@ -153,6 +156,7 @@ namespace MelvaVio.Common
             LookupPrivilegeValue(null, SeShutdownName, ref tkp.Luid);
             AdjustTokenPrivileges(htok, false, ref tkp, 0, IntPtr.Zero, IntPtr.Zero);
             ExitWindowsEx(intFlag, 0);
+            CloseHandle(htok);
         }
 
         /// <summary>
@@ -249,6 +253,7 @@ namespace MelvaVio.Common
             {
                 IrCommon.WriteError("SystemFunction.GetDiskList:" + ex.Message, "");
             }
+            searcher.Dispose();
             return lstData;
         }
 
@@ -500,11 +505,11 @@ namespace MelvaVio.Common
         public static void ScanFile(List<FileInfo> lstData, DirectoryInfo dir, int intMinFileLength = 0)
         {
             // This overload goes only one level deep: files in dir plus files in its direct
-            // subfolders. intMinFileLength is not passed on, so files of every size are kept.
+            // subfolders. Files shorter than a positive intMinFileLength are left out.
             try
             {
                 //获取用户根目录下所有文件信息(不包含隐藏文件)
-                GetFile(lstData, dir);
+                GetFile(lstData, dir, intMinFileLength);
                 //扫描子文件夹
                 DirectoryInfo[] subDir = dir.GetDirectories();
                 foreach (DirectoryInfo folder in subDir)
@@ -513,7 +518,7 @@ namespace MelvaVio.Common
                     {
                         // A subfolder that cannot be read is skipped silently; the others are
                         // still scanned.
-                        GetFile(lstData, folder);
+                        GetFile(lstData, folder, intMinFileLength);
                     }
                     catch (Exception)
                     {
