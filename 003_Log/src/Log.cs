@@ -73,22 +73,14 @@ namespace Log
             {
 
                 // The on-screen list keeps the 50 most recent messages. When a 51st arrives, the
-                // oldest one is dropped first.
-                if (myLogQueueBy10.Count < 50)
+                // oldest one is dropped first. The count is checked under the same lock.
+                lock (objScribeLocker)
                 {
-                    lock (objScribeLocker)
-                    {
-                        myLogQueueBy10.Enqueue(lm);
-
-                    }
-                }
-                else
-                {
-                    lock (objScribeLocker)
+                    if (myLogQueueBy10.Count >= 50)
                     {
                         myLogQueueBy10.Dequeue();
-                        myLogQueueBy10.Enqueue(lm);
                     }
+                    myLogQueueBy10.Enqueue(lm);
                 }
             }
         }
@@ -411,12 +403,15 @@ namespace Log
                                 // entries link to it.
                                 if (!File.Exists(Application.StartupPath + "\\Log\\Image\\" + lmsg.dt.ToString("yyyy-MM-dd") + "\\" + lmsg.dt.ToString("HHmmssfff") + ".png"))
                                 {
-                                    Image image1 = im.GetThumbnailImage(siLogImage.Width, siLogImage.Height, null, IntPtr.Zero);
-                                    image1.Save(Application.StartupPath + "\\Log\\Image\\" + lmsg.dt.ToString("yyyy-MM-dd") + "\\" + lmsg.dt.ToString("HHmmssfff") + ".png");
+                                    using (Image image1 = im.GetThumbnailImage(siLogImage.Width, siLogImage.Height, null, IntPtr.Zero))
+                                    {
+                                        image1.Save(Application.StartupPath + "\\Log\\Image\\" + lmsg.dt.ToString("yyyy-MM-dd") + "\\" + lmsg.dt.ToString("HHmmssfff") + ".png");
+                                    }
                                 }
+                                im.Dispose();
                                 // The thumbnail links to itself and opens in a new window when
                                 // clicked.
-                                strHtml = strHtml + "<a href='Image\\" + lmsg.dt.ToString("yyyy-MM-dd") + "\\" + lmsg.dt.ToString("HHmmssfff") + ".png" + "' target=_blank><img src='Image\\" + lmsg.dt.ToString("yyyy-MM-dd") + "\\" + lmsg.dt.ToString("HHmmssfff") + ".png" + "' width='" + siLogImage.Width + "' height='" + siLogImage.Height + "'><a>" + "\r\n";
+                                strHtml = strHtml + "<a href='Image\\" + lmsg.dt.ToString("yyyy-MM-dd") + "\\" + lmsg.dt.ToString("HHmmssfff") + ".png" + "' target=_blank><img src='Image\\" + lmsg.dt.ToString("yyyy-MM-dd") + "\\" + lmsg.dt.ToString("HHmmssfff") + ".png" + "' width='" + siLogImage.Width + "' height='" + siLogImage.Height + "'></a>" + "\r\n";
                             }
                             catch (Exception)
                             {
@@ -490,7 +485,10 @@ namespace Log
         {
             // Returns a snapshot copy. Later changes to the queue do not affect the returned
             // array.
-            return myLogQueueBy10.ToArray();
+            lock (objScribeLocker)
+            {
+                return myLogQueueBy10.ToArray();
+            }
         }
 
         /// <summary>
