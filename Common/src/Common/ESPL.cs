@@ -372,8 +372,7 @@ namespace Common
                 }
                 byte[] destination = new byte[this.WidthBytes];
                 offset = k * this.Source[i].DataList[j].LineWidth;
-                int index = 0;
-                Array.Copy(sourceArray, offset, destination, index, this.Source[i].DataList[j].LineWidth);
+                Array.Copy(sourceArray, offset, destination, 0, this.Source[i].DataList[j].LineWidth);
                 list.Add(destination);
             }
         }
@@ -480,7 +479,7 @@ namespace Common
                     compressed[xlength] = 13;
                     line.ColorData = compressed;
                     line.ColorDataSize = xlength + 1;
-                    if (this.TiffPassData[i].LeftMarginColorDatas.Keys.Contains<string>(colorNameByDefaultDic))
+                    if (this.TiffPassData[i].LeftMarginColorDatas.Keys.Contains(colorNameByDefaultDic))
                     {
                         line.LeftMargin = this.TiffPassData[i].LeftMarginColorDatas[colorNameByDefaultDic];
                     }
@@ -614,7 +613,7 @@ namespace Common
                 for (int l = 0; l < nozzleCount; l++)
                 {
                     int index = (l * this.YPass) + picLine;
-                    if (!dictionary.Keys.Contains<int>(index))
+                    if (!dictionary.Keys.Contains(index))
                     {
                         dictionary.Add(index, nozzleIndex);
                     }
@@ -625,12 +624,12 @@ namespace Common
                     if ((l % 2) == 1)
                     {
                         int firstIndex = (l - 1) / 2;
-                        sampleBytes[index] = sampleBytes[index].Zip<byte, byte, byte>(list[firstIndex], (b1, b2) => ((byte) (b1 | b2))).ToArray<byte>();
+                        sampleBytes[index] = sampleBytes[index].Zip(list[firstIndex], (b1, b2) => ((byte) (b1 | b2))).ToArray();
                     }
                     else
                     {
                         int secondIndex = l / 2;
-                        sampleBytes[index] = sampleBytes[index].Zip<byte, byte, byte>(list2[secondIndex], (b1, b2) => ((byte) (b1 | b2))).ToArray<byte>();
+                        sampleBytes[index] = sampleBytes[index].Zip(list2[secondIndex], (b1, b2) => ((byte) (b1 | b2))).ToArray();
                     }
                 }
             }
@@ -668,7 +667,7 @@ namespace Common
                 for (int l = 0; l < nozzleCount; l++)
                 {
                     int index = (l * this.YPass) + picLine;
-                    if (dictionary.Keys.Contains<int>(index))
+                    if (dictionary.Keys.Contains(index))
                     {
                         Log.WriteLogByRemind("Pass Num:" + k.ToString() + ",Nozzle Num:" + l.ToString() + ",Add Print Pic Line:" + index.ToString());
                     }
@@ -678,8 +677,7 @@ namespace Common
                         Log.WriteLogBySystem("Pass Num:" + k.ToString() + ",Nozzle Num:" + l.ToString() + ",Add Print Pic Line:" + index.ToString());
                     }
                     nozzleIndex++;
-                    int lineIndex = l;
-                    sampleBytes[index] = sampleBytes[index].Zip<byte, byte, byte>(list[lineIndex], (b1, b2) => ((byte) (b1 | b2))).ToArray<byte>();
+                    sampleBytes[index] = sampleBytes[index].Zip(list[l], (b1, b2) => ((byte) (b1 | b2))).ToArray();
                 }
             }
             this.SavePerSampleTiff(this.tiffPath + key + ".tif", sampleBytes);
@@ -719,7 +717,7 @@ namespace Common
                         data.endi = 0;
                     }
                     this.TiffPassData[i].RiseDataDic.Add(key, data);
-                    Log.WriteLogBySystem(string.Concat(new object[] { "Pass:", i, " ", key, ",white nozzle line endi:", firstBlackLine }));
+                    Log.WriteLogBySystem("Pass:" + i + " " + key + ",white nozzle line endi:" + firstBlackLine);
                 }
             }
             int lastPass = 5;
@@ -732,10 +730,10 @@ namespace Common
                     RiseData item = this.TiffPassData[k].RiseDataDic[colorName];
                     riseList.Add(item);
                 }
-                // Each later pass trims riseOffset (0x11, that is 17) fewer rows than the pass
+                // Each later pass trims riseOffset (17) fewer rows than the pass
                 // before it. A reduction that would exceed that pass's own blank rows is only
                 // logged, and endi is left unchanged.
-                int riseOffset = 0x11;
+                int riseOffset = 17;
                 int firstEnd = riseList[0].endi;
                 // The staggering runs only for colours whose pass 0 starts with blank rows.
                 if (firstEnd != 0)
@@ -797,7 +795,7 @@ namespace Common
             // Passes are sorted by where their first printing nozzle lands. Offsets are then
             // rebuilt as the gap between neighbouring passes, starting from 0. For example, first
             // lines 0, 17 and 40 give offsets 0, 17 and 23.
-            this.TiffPassData = this.TiffPassData.OrderBy<PassData, int>(t => t.FirstNozzleLine).ToList<PassData>();
+            this.TiffPassData = this.TiffPassData.OrderBy(t => t.FirstNozzleLine).ToList();
             this.TiffPassData[0].Offset = 0;
             for (int j = 1; j <= (lastPass + 1); j++)
             {
@@ -968,17 +966,17 @@ namespace Common
             // The image height follows the number of rows supplied, not the height given when the
             // object was built.
             this._heightDot = cc_bytes.Count;
-            tiff.SetField(TiffTag.IMAGEWIDTH, new object[] { this._widthDot });
-            tiff.SetField(TiffTag.IMAGELENGTH, new object[] { this._heightDot });
-            tiff.SetField(TiffTag.BITSPERSAMPLE, new object[] { 1 });
-            tiff.SetField(TiffTag.SAMPLESPERPIXEL, new object[] { 1 });
-            tiff.SetField(TiffTag.ROWSPERSTRIP, new object[] { this._heightDot });
-            tiff.SetField(TiffTag.COMPRESSION, new object[] { Compression.NONE });
-            tiff.SetField(TiffTag.PHOTOMETRIC, new object[] { Photometric.MINISWHITE });
-            tiff.SetField(TiffTag.PLANARCONFIG, new object[] { PlanarConfig.CONTIG });
-            tiff.SetField(TiffTag.XRESOLUTION, new object[] { this._xRes });
-            tiff.SetField(TiffTag.YRESOLUTION, new object[] { this._yRes });
-            tiff.SetField(TiffTag.RESOLUTIONUNIT, new object[] { ResUnit.INCH });
+            tiff.SetField(TiffTag.IMAGEWIDTH, this._widthDot);
+            tiff.SetField(TiffTag.IMAGELENGTH, this._heightDot);
+            tiff.SetField(TiffTag.BITSPERSAMPLE, 1);
+            tiff.SetField(TiffTag.SAMPLESPERPIXEL, 1);
+            tiff.SetField(TiffTag.ROWSPERSTRIP, this._heightDot);
+            tiff.SetField(TiffTag.COMPRESSION, Compression.NONE);
+            tiff.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISWHITE);
+            tiff.SetField(TiffTag.PLANARCONFIG, PlanarConfig.CONTIG);
+            tiff.SetField(TiffTag.XRESOLUTION, this._xRes);
+            tiff.SetField(TiffTag.YRESOLUTION, this._yRes);
+            tiff.SetField(TiffTag.RESOLUTIONUNIT, ResUnit.INCH);
             for (int i = 0; i < cc_bytes.Count; i++)
             {
                 if (cc_bytes[i] == null)
@@ -1143,240 +1141,170 @@ namespace Common
         /// </summary>
         public void GetHeadCommand(out byte[] OutData, out int length)
         {
-            OutData = new byte[0x3e8];
+            OutData = new byte[1000];
             int destinationIndex = 0;
             Array.Copy(this.ExitPackageMode, 0, OutData, destinationIndex, this.ExitPackageMode.Length);
-            int index = 0;
-            destinationIndex = index + this.ExitPackageMode.Length;
+            destinationIndex += this.ExitPackageMode.Length;
             Array.Copy(this.InitPrinter, 0, OutData, destinationIndex, this.InitPrinter.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.InitPrinter.Length;
+            destinationIndex += this.InitPrinter.Length;
             Array.Copy(this.EnterRemoteMode, 0, OutData, destinationIndex, this.EnterRemoteMode.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.EnterRemoteMode.Length;
+            destinationIndex += this.EnterRemoteMode.Length;
             Array.Copy(this.TICommand, 0, OutData, destinationIndex, this.TICommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.TICommand.Length;
+            destinationIndex += this.TICommand.Length;
             Array.Copy(this.IKCommand, 0, OutData, destinationIndex, this.IKCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.IKCommand.Length;
+            destinationIndex += this.IKCommand.Length;
             Array.Copy(this.DPCommand, 0, OutData, destinationIndex, this.DPCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.DPCommand.Length;
+            destinationIndex += this.DPCommand.Length;
             Array.Copy(this.SNCommand, 0, OutData, destinationIndex, this.SNCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.SNCommand.Length;
+            destinationIndex += this.SNCommand.Length;
             Array.Copy(this.MICommand, 0, OutData, destinationIndex, this.MICommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.MICommand.Length;
+            destinationIndex += this.MICommand.Length;
             Array.Copy(this.USCommand, 0, OutData, destinationIndex, this.USCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.USCommand.Length;
+            destinationIndex += this.USCommand.Length;
             Array.Copy(this.DRCommand, 0, OutData, destinationIndex, this.DRCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.DRCommand.Length;
+            destinationIndex += this.DRCommand.Length;
             Array.Copy(this.PPCommand, 0, OutData, destinationIndex, this.PPCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PPCommand.Length;
+            destinationIndex += this.PPCommand.Length;
             Array.Copy(this.B1Command, 0, OutData, destinationIndex, this.B1Command.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.B1Command.Length;
+            destinationIndex += this.B1Command.Length;
             Array.Copy(this.GraphicCommand, 0, OutData, destinationIndex, this.GraphicCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.GraphicCommand.Length;
+            destinationIndex += this.GraphicCommand.Length;
             Array.Copy(this.UnitCommand, 0, OutData, destinationIndex, this.UnitCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.UnitCommand.Length;
+            destinationIndex += this.UnitCommand.Length;
             Array.Copy(this.UCommand, 0, OutData, destinationIndex, this.UCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.UCommand.Length;
+            destinationIndex += this.UCommand.Length;
             Array.Copy(this.MicroWaveCommand, 0, OutData, destinationIndex, this.MicroWaveCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.MicroWaveCommand.Length;
+            destinationIndex += this.MicroWaveCommand.Length;
             Array.Copy(this.KWCommand, 0, OutData, destinationIndex, this.KWCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.KWCommand.Length;
+            destinationIndex += this.KWCommand.Length;
             Array.Copy(this.ResCommand, 0, OutData, destinationIndex, this.ResCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.ResCommand.Length;
+            destinationIndex += this.ResCommand.Length;
             Array.Copy(this.DropSizeCommand, 0, OutData, destinationIndex, this.DropSizeCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.DropSizeCommand.Length;
+            destinationIndex += this.DropSizeCommand.Length;
             Array.Copy(this.PageLengthCommand, 0, OutData, destinationIndex, this.PageLengthCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PageLengthCommand.Length;
+            destinationIndex += this.PageLengthCommand.Length;
             Array.Copy(this.PageFormatCommand, 0, OutData, destinationIndex, this.PageFormatCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PageFormatCommand.Length;
+            destinationIndex += this.PageFormatCommand.Length;
             Array.Copy(this.PaperDimensionCommand, 0, OutData, destinationIndex, this.PaperDimensionCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PaperDimensionCommand.Length;
+            destinationIndex += this.PaperDimensionCommand.Length;
             Array.Copy(this.PrintMedthodCommand, 0, OutData, destinationIndex, this.PrintMedthodCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PrintMedthodCommand.Length;
+            destinationIndex += this.PrintMedthodCommand.Length;
             length = destinationIndex;
         }
 
         public void GetHead518Command(out byte[] OutData, out int length)
         {
-            OutData = new byte[0x3e8];
+            OutData = new byte[1000];
             int destinationIndex = 0;
             Array.Copy(this.ExitPackageMode, 0, OutData, destinationIndex, this.ExitPackageMode.Length);
-            int index = 0;
-            destinationIndex = index + this.ExitPackageMode.Length;
+            destinationIndex += this.ExitPackageMode.Length;
             Array.Copy(this.InitPrinter, 0, OutData, destinationIndex, this.InitPrinter.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.InitPrinter.Length;
+            destinationIndex += this.InitPrinter.Length;
             Array.Copy(this.EnterRemoteMode, 0, OutData, destinationIndex, this.EnterRemoteMode.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.EnterRemoteMode.Length;
+            destinationIndex += this.EnterRemoteMode.Length;
             Array.Copy(this.TICommand, 0, OutData, destinationIndex, this.TICommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.TICommand.Length;
+            destinationIndex += this.TICommand.Length;
             Array.Copy(this.DPCommand, 0, OutData, destinationIndex, this.DPCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.DPCommand.Length;
+            destinationIndex += this.DPCommand.Length;
             Array.Copy(this.SNCommand, 0, OutData, destinationIndex, this.SNCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.SNCommand.Length;
+            destinationIndex += this.SNCommand.Length;
             Array.Copy(this.MICommand, 0, OutData, destinationIndex, this.MICommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.MICommand.Length;
+            destinationIndex += this.MICommand.Length;
             Array.Copy(this.USCommand, 0, OutData, destinationIndex, this.USCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.USCommand.Length;
+            destinationIndex += this.USCommand.Length;
             Array.Copy(this.DRCommand, 0, OutData, destinationIndex, this.DRCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.DRCommand.Length;
+            destinationIndex += this.DRCommand.Length;
             Array.Copy(this.PPCommand, 0, OutData, destinationIndex, this.PPCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PPCommand.Length;
+            destinationIndex += this.PPCommand.Length;
             Array.Copy(this.B1Command, 0, OutData, destinationIndex, this.B1Command.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.B1Command.Length;
+            destinationIndex += this.B1Command.Length;
             Array.Copy(this.GraphicCommand, 0, OutData, destinationIndex, this.GraphicCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.GraphicCommand.Length;
+            destinationIndex += this.GraphicCommand.Length;
             Array.Copy(this.UnitCommand, 0, OutData, destinationIndex, this.UnitCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.UnitCommand.Length;
+            destinationIndex += this.UnitCommand.Length;
             Array.Copy(this.UCommand, 0, OutData, destinationIndex, this.UCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.UCommand.Length;
+            destinationIndex += this.UCommand.Length;
             Array.Copy(this.MicroWaveCommand, 0, OutData, destinationIndex, this.MicroWaveCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.MicroWaveCommand.Length;
+            destinationIndex += this.MicroWaveCommand.Length;
             Array.Copy(this.PageLengthCommand, 0, OutData, destinationIndex, this.PageLengthCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PageLengthCommand.Length;
+            destinationIndex += this.PageLengthCommand.Length;
             Array.Copy(this.PageFormatCommand, 0, OutData, destinationIndex, this.PageFormatCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PageFormatCommand.Length;
+            destinationIndex += this.PageFormatCommand.Length;
             Array.Copy(this.PaperDimensionCommand, 0, OutData, destinationIndex, this.PaperDimensionCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PaperDimensionCommand.Length;
+            destinationIndex += this.PaperDimensionCommand.Length;
             Array.Copy(this.KWCommand, 0, OutData, destinationIndex, this.KWCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.KWCommand.Length;
+            destinationIndex += this.KWCommand.Length;
             Array.Copy(this.ResCommand, 0, OutData, destinationIndex, this.ResCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.ResCommand.Length;
+            destinationIndex += this.ResCommand.Length;
             Array.Copy(this.PrintMedthodCommand, 0, OutData, destinationIndex, this.PrintMedthodCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PrintMedthodCommand.Length;
+            destinationIndex += this.PrintMedthodCommand.Length;
             Array.Copy(this.DropSizeCommand, 0, OutData, destinationIndex, this.DropSizeCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.DropSizeCommand.Length;
+            destinationIndex += this.DropSizeCommand.Length;
             length = destinationIndex;
         }
 
         public void GetHead800Command(out byte[] OutData, out int length)
         {
-            OutData = new byte[0x3e8];
+            OutData = new byte[1000];
             int destinationIndex = 0;
             Array.Copy(this.ExitPackageMode, 0, OutData, destinationIndex, this.ExitPackageMode.Length);
-            int index = 0;
-            destinationIndex = index + this.ExitPackageMode.Length;
+            destinationIndex += this.ExitPackageMode.Length;
             Array.Copy(this.InitPrinter, 0, OutData, destinationIndex, this.InitPrinter.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.InitPrinter.Length;
+            destinationIndex += this.InitPrinter.Length;
             Array.Copy(this.JobStart, 0, OutData, destinationIndex, this.JobStart.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.JobStart.Length;
+            destinationIndex += this.JobStart.Length;
             Array.Copy(this.ExitPackageMode, 0, OutData, destinationIndex, this.ExitPackageMode.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.ExitPackageMode.Length;
+            destinationIndex += this.ExitPackageMode.Length;
             Array.Copy(this.InitPrinterSingle, 0, OutData, destinationIndex, this.InitPrinterSingle.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.InitPrinterSingle.Length;
+            destinationIndex += this.InitPrinterSingle.Length;
             Array.Copy(this.EnterRemoteMode, 0, OutData, destinationIndex, this.EnterRemoteMode.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.EnterRemoteMode.Length;
+            destinationIndex += this.EnterRemoteMode.Length;
             Array.Copy(this.DPCommand, 0, OutData, destinationIndex, this.DPCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.DPCommand.Length;
+            destinationIndex += this.DPCommand.Length;
             Array.Copy(this.SNCommand, 0, OutData, destinationIndex, this.SNCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.SNCommand.Length;
+            destinationIndex += this.SNCommand.Length;
             Array.Copy(this.MICommand, 0, OutData, destinationIndex, this.MICommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.MICommand.Length;
+            destinationIndex += this.MICommand.Length;
             Array.Copy(this.FPCommand, 0, OutData, destinationIndex, this.FPCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.FPCommand.Length;
+            destinationIndex += this.FPCommand.Length;
             Array.Copy(this.DRCommand, 0, OutData, destinationIndex, this.DRCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.DRCommand.Length;
+            destinationIndex += this.DRCommand.Length;
             Array.Copy(this.IKCommand, 0, OutData, destinationIndex, this.IKCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.IKCommand.Length;
+            destinationIndex += this.IKCommand.Length;
             Array.Copy(this.USCommand2, 0, OutData, destinationIndex, this.USCommand2.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.USCommand2.Length;
+            destinationIndex += this.USCommand2.Length;
             // This changes the PPCommand field itself, so later header builds by this instance
             // also send 0xff here.
             this.PPCommand[this.PPCommand.Length - 1] = 0xff;
             Array.Copy(this.PPCommand, 0, OutData, destinationIndex, this.PPCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PPCommand.Length;
+            destinationIndex += this.PPCommand.Length;
             Array.Copy(this.B1Command, 0, OutData, destinationIndex, this.B1Command.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.B1Command.Length;
+            destinationIndex += this.B1Command.Length;
             Array.Copy(this.GraphicCommand, 0, OutData, destinationIndex, this.GraphicCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.GraphicCommand.Length;
+            destinationIndex += this.GraphicCommand.Length;
             Array.Copy(this.UnitCommand, 0, OutData, destinationIndex, this.UnitCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.UnitCommand.Length;
+            destinationIndex += this.UnitCommand.Length;
             Array.Copy(this.KWCommand, 0, OutData, destinationIndex, this.KWCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.KWCommand.Length;
+            destinationIndex += this.KWCommand.Length;
             // This permanently changes the MicroWaveCommand field, and the last byte is left out
             // of this header. WriteHeadCommand called afterwards writes the modified bytes.
             this.MicroWaveCommand[3] = 3;
             this.MicroWaveCommand[this.MicroWaveCommand.Length - 2] = 0;
             this.MicroWaveCommand[this.MicroWaveCommand.Length - 3] = 0;
             Array.Copy(this.MicroWaveCommand, 0, OutData, destinationIndex, this.MicroWaveCommand.Length - 1);
-            index = destinationIndex;
-            destinationIndex = index + (this.MicroWaveCommand.Length - 1);
+            destinationIndex += this.MicroWaveCommand.Length - 1;
             Array.Copy(this.UCommand, 0, OutData, destinationIndex, this.UCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.UCommand.Length;
+            destinationIndex += this.UCommand.Length;
             Array.Copy(this.DropSizeCommand, 0, OutData, destinationIndex, this.DropSizeCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.DropSizeCommand.Length;
+            destinationIndex += this.DropSizeCommand.Length;
             Array.Copy(this.ResCommand, 0, OutData, destinationIndex, this.ResCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.ResCommand.Length;
+            destinationIndex += this.ResCommand.Length;
             Array.Copy(this.PageLengthCommand, 0, OutData, destinationIndex, this.PageLengthCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PageLengthCommand.Length;
+            destinationIndex += this.PageLengthCommand.Length;
             Array.Copy(this.PageFormatCommand, 0, OutData, destinationIndex, this.PageFormatCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PageFormatCommand.Length;
+            destinationIndex += this.PageFormatCommand.Length;
             Array.Copy(this.PaperDimensionCommand, 0, OutData, destinationIndex, this.PaperDimensionCommand.Length);
-            index = destinationIndex;
-            destinationIndex = index + this.PaperDimensionCommand.Length;
+            destinationIndex += this.PaperDimensionCommand.Length;
             length = destinationIndex;
         }
 
@@ -1473,8 +1401,8 @@ namespace Common
         {
             ss[0] = (byte) hInt;
             ss[1] = (byte) (hInt >> 8);
-            ss[2] = (byte) (hInt >> 0x10);
-            ss[3] = (byte) (hInt >> 0x18);
+            ss[2] = (byte) (hInt >> 16);
+            ss[3] = (byte) (hInt >> 24);
         }
 
         /// <summary>
@@ -1511,7 +1439,7 @@ namespace Common
                     runLength = current - runStart;
                     while (runLength > 0L)
                     {
-                        chunk = (runLength > 0x80L) ? 0x80L : runLength;
+                        chunk = (runLength > 128L) ? 128L : runLength;
                         // The literal header is chunk - 1, which is 0..127 and stays below 0x80.
                         // For example, 5 literal bytes give a header of 4.
                         target[0] = (byte) (chunk - 1L);
@@ -1542,7 +1470,7 @@ namespace Common
                     runLength = current - runStart;
                     while (runLength > 0L)
                     {
-                        chunk = (runLength > 0x80L) ? 0x80L : runLength;
+                        chunk = (runLength > 128L) ? 128L : runLength;
                         // The repeat header is 1 - chunk as a byte, and the decoder reads it back
                         // as 0x101 - header. For example, chunk 3 gives 0xFE and the decoder
                         // recovers 3. Chunk 128 gives 0x81.
