@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Controls;
 using System.Diagnostics;
-using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
@@ -388,7 +387,6 @@ namespace MelvaVio.Common
                 // Shutdown is requested before the new copy starts. RunApp then launches the same
                 // executable and waits three seconds.
                 Application.Current.Shutdown();
-                Assembly pPath = Assembly.GetEntryAssembly();
                 var sFile = Process.GetCurrentProcess().MainModule.FileName;
                 RunApp(sFile);
                 WriteInfo(sFile+"自我重启");

@@ -16,8 +16,7 @@ namespace MelvaVio.Common
     public class IrSystemFunction
     {
         /// <summary>
-        /// Values match the lParam that SC_MONITORPOWER takes. ScreenOn and ScreenOff pass the same
-        /// numbers as literals and do not use this enum.
+        /// Values match the lParam that SC_MONITORPOWER takes; ScreenOn and ScreenOff pass them.
         /// </summary>
         private enum MonitorMode
         {
@@ -208,8 +207,7 @@ namespace MelvaVio.Common
         /// </summary>
         public static void ScreenOff()
         {
-            // lParam 2 turns the display off; it matches MonitorMode.OFF.
-            SendMessage(-1, WmSyscommand, ScMonitorpower, 2); //关闭显示器电源
+            SendMessage(-1, WmSyscommand, ScMonitorpower, (int)MonitorMode.OFF); //关闭显示器电源
         }
 
         /// <summary>
@@ -217,8 +215,7 @@ namespace MelvaVio.Common
         /// </summary>
         public static void ScreenOn()
         {
-            // lParam -1 turns the display on; it matches MonitorMode.ON.
-            SendMessage(-1, WmSyscommand, ScMonitorpower, -1); //开启显示器电源
+            SendMessage(-1, WmSyscommand, ScMonitorpower, (int)MonitorMode.ON); //开启显示器电源
         }
 
         /// <summary>
