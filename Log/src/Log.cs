@@ -337,8 +337,8 @@ namespace Log
                 Directory.CreateDirectory(Log.RootLogPath);
             }
             LogMessage lmsg;//消息
-            // The file name carries the date the writer started. At 385 it is compared with
-            // today's date to detect a new day.
+            // The file name carries the date the writer started. After each batch it is compared
+            // with today's date to detect a new day.
             string strLogPath = Log.RootLogPath + "\\log" + DateTime.Now.ToString("yyyy-MM-dd") + ".html";//用来判断是否是当天，如果不是执行新建流
             // Opened in append mode, so a restart on the same day adds to the existing page.
             StreamWriter sw = new StreamWriter(strLogPath, true, Encoding.UTF8);//第一个初始化
@@ -392,7 +392,7 @@ namespace Log
                                 // The writer works on a clone of the caller's image.
                                 Image im = (Image)lmsg.im.Clone();
                                 // Images are stored per day under StartupPath\Log\Image. The link
-                                // at 375 is relative to the page, so it resolves only while
+                                // below is relative to the page, so it resolves only while
                                 // RootLogPath is that same Log folder.
                                 if (!Directory.Exists(Application.StartupPath + "\\Log\\Image\\" + lmsg.dt.ToString("yyyy-MM-dd")))
                                 {
