@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// C1 pass trimming, C2 pass merge, C3 per-colour TIFFs and C4 command headers of ESPL.
+    /// Pass trimming, pass merge, per-colour TIFFs and command headers of ESPL.
     /// </summary>
     public class EsplTests
     {
@@ -18,7 +18,7 @@ namespace Tests
         private const byte K1 = 0x00, C1 = 0x02, M1 = 0x01, M2 = 0x41;
         private static readonly byte[] ColoursOf518 = { 0x00, 0x40, 0x02, 0x42, 0x01, 0x41, 0x04, 0x44 };
 
-        #region C1 and C2: a "518" source of seven passes
+        #region Trimming and merging a "518" source of seven passes
 
         /// <summary>
         /// Blank leading rows: K1 has 50, 40 and 20 in passes 0..2 and C1 has 30 and 5 in passes 0
@@ -154,7 +154,7 @@ namespace Tests
 
         #endregion
 
-        #region C3: per-colour TIFFs of a 4-colour model
+        #region Per-colour TIFFs of a 4-colour model
 
         [Fact]
         public void FourColourSourceIsWrittenOneTiffPerColour()
@@ -215,7 +215,7 @@ namespace Tests
 
         #endregion
 
-        #region C4: command headers
+        #region Command headers
 
         [Fact]
         public void HeaderOf518CarriesItsModelBytes()

@@ -12,12 +12,12 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// M3 files, M5 file log, M6 processes, M7 machine info, M9 screen thumbnail, M10 geometry and
-    /// M11 event pumping, through IrCommon.
+    /// Files, the file log, processes, machine info, the screen thumbnail, geometry and event
+    /// pumping, through IrCommon.
     /// </summary>
     public class FileAndSystemTests
     {
-        #region M3 files
+        #region Files
 
         [Fact]
         public void FilesAreSavedReadAndListed()
@@ -75,7 +75,7 @@ namespace Tests
 
         #endregion
 
-        #region M5 file log
+        #region File log
 
         [Fact]
         public void FileLogWritesTaggedLinesAndRaisesEvents()
@@ -134,7 +134,7 @@ namespace Tests
 
         #endregion
 
-        #region M6 processes
+        #region Processes
 
         [Fact]
         public void AProgramIsStartedFoundAndKilled()
@@ -171,7 +171,7 @@ namespace Tests
 
         #endregion
 
-        #region M7 machine info, M9 screen thumbnail, M11 event pumping
+        #region Machine info, screen thumbnail, event pumping
 
         [Fact]
         public void MacAddressesComeFromTheNetworkInterfaces()
@@ -207,7 +207,7 @@ namespace Tests
 
         #endregion
 
-        #region M10 geometry
+        #region Geometry
 
         [Fact]
         public void DistancesAndAnglesOfPoints()

@@ -7,8 +7,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// M4 INI settings through IrCommon (stubs/profile.c under Mono) and M8 session exit and screen
-    /// power (stubs/session.c).
+    /// INI settings through IrCommon (stubs/profile.c under Mono), session exit and screen power
+    /// (stubs/session.c).
     /// </summary>
     public class IniAndSessionTests
     {

@@ -52,7 +52,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// L1 the daily HTML page, L2 the recent messages and L3 the error table.
+    /// The daily HTML page, the recent messages and the error table.
     /// </summary>
     public class LogTests : IClassFixture<LogWriterFixture>
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// C5 settings files through SerializationMethod.
+    /// Settings files through SerializationMethod.
     /// </summary>
     public class SerializationTests
     {

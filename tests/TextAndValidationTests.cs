@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// M1 text conversions and M2 validation, through IrCommon and the extension methods.
+    /// Text conversions and validation, through IrCommon and the extension methods.
     /// </summary>
     public class TextAndValidationTests
     {
