@@ -380,7 +380,7 @@ namespace Common
         private int BitCount(byte n)
         {
             int count = 0;
-            while (Convert.ToBoolean(n))
+            while (n != 0)
             {
                 count++;
                 // n & (n - 1) clears the lowest set bit, so the loop runs once per set bit. For
@@ -956,7 +956,7 @@ namespace Common
         /// row count, and MINISWHITE means a set bit is ink. A null row is written as blank. Each
         /// row must hold at least (_widthDot + 7) / 8 bytes. Any existing file is deleted first.
         /// </summary>
-        private void SavePerSampleTiff(string FileName, List<byte[]> cc_bytes)
+        private void SavePerSampleTiff(string FileName, List<byte[]> rows)
         {
             if (File.Exists(FileName))
             {
@@ -965,7 +965,7 @@ namespace Common
             Tiff tiff = Tiff.Open(FileName, "w");
             // The image height follows the number of rows supplied, not the height given when the
             // object was built.
-            this._heightDot = cc_bytes.Count;
+            this._heightDot = rows.Count;
             tiff.SetField(TiffTag.IMAGEWIDTH, this._widthDot);
             tiff.SetField(TiffTag.IMAGELENGTH, this._heightDot);
             tiff.SetField(TiffTag.BITSPERSAMPLE, 1);
@@ -977,16 +977,16 @@ namespace Common
             tiff.SetField(TiffTag.XRESOLUTION, this._xRes);
             tiff.SetField(TiffTag.YRESOLUTION, this._yRes);
             tiff.SetField(TiffTag.RESOLUTIONUNIT, ResUnit.INCH);
-            for (int i = 0; i < cc_bytes.Count; i++)
+            for (int i = 0; i < rows.Count; i++)
             {
-                if (cc_bytes[i] == null)
+                if (rows[i] == null)
                 {
                     byte[] buffer = new byte[this.WidthBytes];
                     tiff.WriteScanline(buffer, i);
                 }
                 else
                 {
-                    tiff.WriteScanline(cc_bytes[i], i);
+                    tiff.WriteScanline(rows[i], i);
                 }
             }
             tiff.FlushData();
@@ -1042,8 +1042,6 @@ namespace Common
         private void DeCompressB2MVariable(byte[] pinput, int inputsize, out byte[] poutprn)
         {
             int position = 0;
-            int written = 0;
-            int total = 0;
             List<byte> list = new List<byte>();
             try
             {
@@ -1055,11 +1053,9 @@ namespace Common
                         int repeat = 0x101 - pinput[position];
                         for (int i = 0; i < repeat; i++)
                         {
-                            written++;
                             list.Add(pinput[position + 1]);
                         }
                         position += 2;
-                        total += repeat;
                     }
                     else
                     {
@@ -1067,12 +1063,10 @@ namespace Common
                         index = 0;
                         while (index < literal)
                         {
-                            written++;
                             list.Add(pinput[position + index + 1]);
                             index++;
                         }
                         position = ((position + literal) + 1);
-                        total += literal;
                     }
                 }
                 while (position != (inputsize - 1));
@@ -1095,7 +1089,6 @@ namespace Common
         {
             int position = 0;
             int written = 0;
-            int total = 0;
             try
             {
                 do
@@ -1110,7 +1103,6 @@ namespace Common
                             written++;
                         }
                         position += 2;
-                        total += repeat;
                     }
                     else
                     {
@@ -1123,7 +1115,6 @@ namespace Common
                             index++;
                         }
                         position = ((position + literal) + 1);
-                        total += literal;
                     }
                 }
                 while (position != (inputsize - 1));
@@ -1352,17 +1343,17 @@ namespace Common
         public void SetAdvanced(float mmLeft)
         {
             float inches = mmLeft / 25.4f;
-            int hInt = (int) (inches * this.VUnit);
-            byte[] ss = new byte[4];
-            this.ConvertIntLowBytes(hInt, ref ss);
-            Array.Copy(ss, 0, this.Advanced, 5, 4);
+            int units = (int) (inches * this.VUnit);
+            byte[] bytes = new byte[4];
+            this.ConvertIntLowBytes(units, ref bytes);
+            Array.Copy(bytes, 0, this.Advanced, 5, 4);
         }
 
         public void SetAdvanced(int line)
         {
-            byte[] ss = new byte[4];
-            this.ConvertIntLowBytes(line, ref ss);
-            Array.Copy(ss, 0, this.Advanced, 5, 4);
+            byte[] bytes = new byte[4];
+            this.ConvertIntLowBytes(line, ref bytes);
+            Array.Copy(bytes, 0, this.Advanced, 5, 4);
         }
 
         /// <summary>
@@ -1371,10 +1362,10 @@ namespace Common
         public void SetPassLeftMargin(float mmLeft)
         {
             float inches = mmLeft / 25.4f;
-            int hInt = (int) (inches * this.HUnit);
-            byte[] ss = new byte[4];
-            this.ConvertIntLowBytes(hInt, ref ss);
-            Array.Copy(ss, 0, this.LFCommand, 5, 4);
+            int units = (int) (inches * this.HUnit);
+            byte[] bytes = new byte[4];
+            this.ConvertIntLowBytes(units, ref bytes);
+            Array.Copy(bytes, 0, this.LFCommand, 5, 4);
         }
 
         /// <summary>
@@ -1385,24 +1376,24 @@ namespace Common
         {
             byte colorByte = this.UpdateColorOrder[color];
             this.ColorCommand[2] = colorByte;
-            byte[] ss = new byte[4];
-            this.ConvertIntLowBytes(w, ref ss);
-            Array.Copy(ss, 0, this.ColorCommand, 5, 2);
-            this.ConvertIntLowBytes(h, ref ss);
-            Array.Copy(ss, 0, this.ColorCommand, 7, 2);
+            byte[] bytes = new byte[4];
+            this.ConvertIntLowBytes(w, ref bytes);
+            Array.Copy(bytes, 0, this.ColorCommand, 5, 2);
+            this.ConvertIntLowBytes(h, ref bytes);
+            Array.Copy(bytes, 0, this.ColorCommand, 7, 2);
         }
 
         /// <summary>
-        /// Writes the value into ss in little-endian order, low byte first, as the command payloads
-        /// expect. For example, 1000 (0x3E8) becomes E8 03 00 00. Negative values keep their
-        /// two's-complement bytes.
+        /// Writes the value into bytes in little-endian order, low byte first, as the command
+        /// payloads expect. For example, 1000 (0x3E8) becomes E8 03 00 00. Negative values keep
+        /// their two's-complement bytes.
         /// </summary>
-        private void ConvertIntLowBytes(int hInt, ref byte[] ss)
+        private void ConvertIntLowBytes(int value, ref byte[] bytes)
         {
-            ss[0] = (byte) hInt;
-            ss[1] = (byte) (hInt >> 8);
-            ss[2] = (byte) (hInt >> 16);
-            ss[3] = (byte) (hInt >> 24);
+            bytes[0] = (byte) value;
+            bytes[1] = (byte) (value >> 8);
+            bytes[2] = (byte) (value >> 16);
+            bytes[3] = (byte) (value >> 24);
         }
 
         /// <summary>
@@ -1552,11 +1543,11 @@ namespace Common
             set
             {
                 this._heightDot = value;
-                byte[] ss = new byte[4];
-                this.ConvertIntLowBytes(this._heightDot, ref ss);
-                Array.Copy(ss, 0, this.PageLengthCommand, 5, 4);
-                Array.Copy(ss, 0, this.PageFormatCommand, 9, 4);
-                Array.Copy(ss, 0, this.PaperDimensionCommand, 9, 4);
+                byte[] bytes = new byte[4];
+                this.ConvertIntLowBytes(this._heightDot, ref bytes);
+                Array.Copy(bytes, 0, this.PageLengthCommand, 5, 4);
+                Array.Copy(bytes, 0, this.PageFormatCommand, 9, 4);
+                Array.Copy(bytes, 0, this.PaperDimensionCommand, 9, 4);
             }
         }
 
@@ -1571,9 +1562,9 @@ namespace Common
             set
             {
                 this._widthDot = value;
-                byte[] ss = new byte[4];
-                this.ConvertIntLowBytes(this._widthDot, ref ss);
-                Array.Copy(ss, 0, this.PaperDimensionCommand, 5, 4);
+                byte[] bytes = new byte[4];
+                this.ConvertIntLowBytes(this._widthDot, ref bytes);
+                Array.Copy(bytes, 0, this.PaperDimensionCommand, 5, 4);
             }
         }
 
